@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using TMPro;
+
+public class SoundONOFF : MonoBehaviour, IPointerClickHandler
+{
+    [SerializeField] TextMeshProUGUI soundOpOther;
+    private EqualOptionSoundConfig conf; 
+    private TMPro.TextMeshProUGUI soundOp;
+    
+    private void Awake()
+    {
+        soundOp = GetComponent<TMPro.TextMeshProUGUI>();
+        
+        conf = GetComponentInParent<EqualOptionSoundConfig>();
+    }
+
+    public void SoundOn()
+    {
+        AudioListener.volume = 1;
+    }
+
+    public void SoundOff()
+    {
+        AudioListener.volume = 0;
+    }
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        soundOp.color = Color.black;
+
+        // Same RGB as EqualOptionSoundConfig.disableColor; keep both in sync.
+        soundOpOther.color = new Color(229 / 255f, 114 / 255f, 37 / 255f);
+        // The state comes from this GameObject's name. Contains is case-sensitive, so only names
+        // with an upper-case "ON" select ON.
+        conf.ChangeAllButtons(name.Contains("ON") ? "ON" : "OFF");
+    }
+}
