@@ -1,0 +1,75 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A test's match: the example's scene, its screen, and the player's commands.
+/// </summary>
+public abstract class Play
+{
+    protected readonly Scene scene = Scene.Build();
+    protected readonly StringWriter screen = new StringWriter();
+
+    protected Play()
+    {
+        Host.Screen = screen;
+        Host.Frame();
+    }
+
+    protected Rigidbody BallBody => scene.Ball.GetComponent<Rigidbody>();
+
+    /// <summary>
+    /// Runs the example's commands, as typed on its standard input.
+    /// </summary>
+    protected void Do(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            Program.Run(command);
+        }
+    }
+
+    /// <summary>
+    /// What was printed since the last call.
+    /// </summary>
+    protected string[] Printed()
+    {
+        string[] lines = screen.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.TrimEnd('\r')).ToArray();
+        screen.GetStringBuilder().Clear();
+        return lines;
+    }
+
+    protected string Look()
+    {
+        Printed();
+        Do("look");
+        return string.Join("\n", Printed());
+    }
+
+    /// <summary>
+    /// Clicks Play and waits for the first set to start.
+    /// </summary>
+    protected void StartMatch()
+    {
+        Do("click Play", "wait 3.2");
+    }
+
+    /// <summary>
+    /// Runs the frames while the given paddles follow the ball, as players who never miss.
+    /// </summary>
+    protected void Guard(float seconds, params Paddle[] paddles)
+    {
+        for (int i = 0; i < seconds * 60 && !Host.HasQuit; i++)
+        {
+            foreach (Paddle p in paddles)
+            {
+                p.transform.position = new Vector3(p.transform.position.x, scene.Ball.transform.position.y);
+            }
+            Host.Frame();
+        }
+    }
+}
