@@ -59,6 +59,16 @@ public abstract class Play
     }
 
     /// <summary>
+    /// Puts the ball one unit before the paddle's face, at a height from its centre, flying at it.
+    /// </summary>
+    protected void Serve(Paddle paddle, float offset, float speed)
+    {
+        float side = paddle.PlayerLeft ? 1 : -1;
+        scene.Ball.transform.position = paddle.transform.position + new Vector3(side, offset);
+        BallBody.velocity = new Vector3(-side * speed, 0);
+    }
+
+    /// <summary>
     /// Runs the frames while the given paddles follow the ball, as players who never miss.
     /// </summary>
     protected void Guard(float seconds, params Paddle[] paddles)
