@@ -104,7 +104,7 @@ public class Scene
         ball.AddComponent<Rigidbody>();
         ball.AddComponent<TrailRenderer>();
         Ball = ball.AddComponent<Ball>();
-        Host.Set(Ball, "eagleColor", new Color(1, 0.3f, 0));
+        Host.Set(Ball, "eagleColor", new Color(1, 0.4f, 0));
         Host.Set(Ball, "spongeColor", new Color(1, 1, 0.4f));
         Host.Set(Ball, "pad1", Paddle1);
         Host.Set(Ball, "pad2", Paddle2);

@@ -21,6 +21,9 @@ public class ProjectileLama : MonoBehaviour
 
     private bool playerLeft;
 
+    //velocity before the last physics step, since a contact takes away the speed toward the wall
+    private Vector3 lastVel;
+
     private void Awake()
     {
         body = GetComponent<Rigidbody>();
@@ -53,9 +56,9 @@ public class ProjectileLama : MonoBehaviour
         else if(collision.gameObject.CompareTag("FieldWall"))
         {                        
             // On a field wall it tilts 20 degrees, in a direction set by side and vertical travel,
-            // then mirrors its vertical velocity.
-            transform.Rotate(Vector3.forward, (playerLeft ? -1 : 1) * Math.Sign(body.velocity.y) * 20);
-            body.velocity = new Vector3(body.velocity.x, -body.velocity.y, 0);
+            // then mirrors its vertical velocity from before the contact.
+            transform.Rotate(Vector3.forward, (playerLeft ? -1 : 1) * Math.Sign(lastVel.y) * 20);
+            body.velocity = new Vector3(lastVel.x, -lastVel.y, 0);
         }
         else
         {
@@ -63,6 +66,8 @@ public class ProjectileLama : MonoBehaviour
             ResetProjectile();
         }      
     }
+
+    private void FixedUpdate() => lastVel = body.velocity;
 
     private void OnTriggerEnter(Collider other)
     {

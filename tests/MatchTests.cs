@@ -34,10 +34,10 @@ public class MatchTests : Play
         Do("hold W 0.1");
         Assert.InRange(scene.Paddle1.transform.position.y, 2.1f, 2.3f);
         Assert.Equal(1, scene.Paddle2.transform.position.y, 3);
-        Do("hold W+DownArrow 1");
+        Do("hold W+DownArrow 0.6");
         Assert.Equal(4.1f, scene.Paddle1.transform.position.y, 3);
         Assert.Equal(-2.1f, scene.Paddle2.transform.position.y, 3);
-        Do("hold S+UpArrow 2");
+        Do("hold S+UpArrow 0.6");
         Assert.Equal(-2.1f, scene.Paddle1.transform.position.y, 3);
         Assert.Equal(4.1f, scene.Paddle2.transform.position.y, 3);
     }

@@ -69,6 +69,43 @@ public abstract class Play
     }
 
     /// <summary>
+    /// Takes the ball out of play, below the field, for a frame and on.
+    /// </summary>
+    protected void Park()
+    {
+        scene.Ball.transform.position = new Vector3(0, -10);
+        BallBody.velocity = Vector3.zero;
+        Host.Frame();
+    }
+
+    /// <summary>
+    /// The paddle hits the ball with its face, then the totem is put on the ball's way; gives the
+    /// ball's velocity before it met the totem.
+    /// </summary>
+    protected Vector3 Take(string name, Paddle by)
+    {
+        Totem totem = scene.Totems[name];
+        if (!totem.GetComponent<MeshRenderer>().enabled)
+        {
+            totem.Enable();
+        }
+        Serve(by, 0, 12);
+        Do("wait 0.1");
+        Vector3 velocity = BallBody.velocity;
+        totem.transform.position = scene.Ball.transform.position + velocity.normalized * 0.7f;
+        for (int i = 0; i < 30 && totem.GetComponent<MeshRenderer>().enabled; i++)
+        {
+            Host.Frame();
+        }
+        return velocity;
+    }
+
+    /// <summary>
+    /// The totems out in the field.
+    /// </summary>
+    protected Totem[] Out() => scene.Totems.Values.Where(t => t.GetComponent<MeshRenderer>().enabled && t.gameObject.activeInHierarchy).ToArray();
+
+    /// <summary>
     /// Runs the frames while the given paddles follow the ball, as players who never miss.
     /// </summary>
     protected void Guard(float seconds, params Paddle[] paddles)
