@@ -37,8 +37,9 @@ public static class Program
                 case "hold":
                     string[] parts = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     KeyCode[] keys = parts[0].Split('+').Select(Key).ToArray();
+                    float seconds = Seconds(parts[1]);
                     Array.ForEach(keys, Host.Hold);
-                    Host.Run(Seconds(parts[1]));
+                    Host.Run(seconds);
                     Array.ForEach(keys, Host.Release);
                     break;
                 case "press":

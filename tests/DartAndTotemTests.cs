@@ -28,7 +28,9 @@ public class DartAndTotemTests : Play
         Assert.DoesNotContain(Printed(), l => l.StartsWith("ScorePlayer2"));
 
         Do("hold W 1", "press RightControl", "wait 1.5");
-        Assert.Contains("sound: DartShoot", Printed());
+        lines = Printed();
+        Assert.Contains("sound: DartShoot", lines);
+        Assert.DoesNotContain(lines, l => l.StartsWith("ScorePlayer1"));
         Assert.Equal(scene.Paddle2.transform, scene.Dart2.transform.parent);
         Vector3 shown = scene.Texts["NumProjPlayer1"].transform.position;
         Assert.Equal(540 + 3.1f / 6 * 540, shown.y, 1);

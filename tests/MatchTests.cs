@@ -136,6 +136,19 @@ public class MatchTests : Play
     }
 
     [Fact]
+    public void ATieCountsForBothPlayersSoATieThenAWonSetEndsTheMatch()
+    {
+        StartMatch();
+        Guard(66.2f, scene.Paddle1, scene.Paddle2);
+        Guard(61, scene.Paddle1);
+        string[] lines = Printed();
+        Assert.Contains("Winner: Tie!", lines);
+        Assert.Contains("WinnerGame: PLAYER 1 WINS!", lines);
+        Assert.DoesNotContain("Tiebreak: Tiebreak", lines);
+        Assert.DoesNotContain(lines, l => l.StartsWith("warning"));
+    }
+
+    [Fact]
     public void PauseStopsTimeAndMusicAndResumesAfterARealTimeCountDown()
     {
         StartMatch();

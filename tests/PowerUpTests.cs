@@ -186,6 +186,8 @@ public class PowerUpTests : Play
         Do("wait 1");
         Assert.True(lamas[0].velocity.y < 0);
         Do("wait 4");
-        Assert.Contains("ScorePlayer2: 0", Printed());
+        lines = Printed();
+        Assert.Contains("ScorePlayer2: 0", lines);
+        Assert.DoesNotContain(lines, l => l.StartsWith("warning"));
     }
 }

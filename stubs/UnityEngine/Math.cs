@@ -1,6 +1,5 @@
 // A plain stand-in for Unity's maths types (vectors, rotations, colours, Mathf, Random): not the engine.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -40,7 +39,6 @@ namespace UnityEngine
         public bool Equals(Vector3 other) => x == other.x && y == other.y && z == other.z;
         public override bool Equals(object obj) => obj is Vector3 v && Equals(v);
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", x, y, z);
     }
 
     public struct Quaternion

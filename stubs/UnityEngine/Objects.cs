@@ -14,15 +14,15 @@ namespace UnityEngine
         public virtual string name { get; set; }
 
         /// <summary>
-        /// Copies a prefab (or any object) under the parent, named "NAME(Clone)", and awakes the copy at once.
+        /// Copies a prefab under the parent, named "NAME(Clone)", and awakes the copy at once.
         /// </summary>
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
+            GameObject source = original as GameObject;
             GameObject copy = source.Clone(parent, worldPositionStays);
             copy.name = source.name + "(Clone)";
             Host.Activate(copy);
-            return original is GameObject ? (T)(Object)copy : (T)(Object)copy.components[source.components.IndexOf((Component)(Object)original)];
+            return (T)(Object)copy;
         }
 
         /// <summary>
@@ -33,10 +33,6 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 Host.destroyed.Add(go);
-            }
-            else if (obj is Component c)
-            {
-                c.gameObject.components.Remove(c);
             }
         }
     }
@@ -51,8 +47,6 @@ namespace UnityEngine
         public bool activeSelf { get; private set; } = true;
 
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-
-        public GameObject gameObject => this;
 
         public GameObject(string name, params Type[] types)
         {
@@ -140,7 +134,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag => gameObject.tag;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 

@@ -14,7 +14,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, W, S, P, UpArrow, DownArrow, LeftControl, RightControl, Escape
+        W, S, P, UpArrow, DownArrow, LeftControl, RightControl, Escape
     }
 
     public static class Input
@@ -87,7 +87,7 @@ namespace UnityEngine
         public float volume = 1;
         public float pitch = 1;
         public bool loop;
-        public bool isPlaying { get; private set; }
+        private bool isPlaying;
 
         public void Play()
         {

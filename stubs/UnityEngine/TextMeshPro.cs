@@ -8,7 +8,7 @@ namespace TMPro
     [Flags]
     public enum FontStyles
     {
-        Normal = 0, Bold = 1, Italic = 2, Underline = 4
+        Bold = 1, Underline = 4
     }
 
     public class TextMeshProUGUI : Behaviour
