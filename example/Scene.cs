@@ -262,39 +262,32 @@ public class Scene
 
     private void MakeTexts()
     {
-        Text("ScorePlayer1", "0", canvas, false);
-        Text("ScorePlayer2", "0", canvas, false);
-        Follow(Text("NumProjPlayer1", "3", canvas, false).gameObject.AddComponent<UIProjFollowPaddle>(), Paddle1);
-        Follow(Text("NumProjPlayer2", "3", canvas, false).gameObject.AddComponent<UIProjFollowPaddle>(), Paddle2);
-        Text("Timer", "60", canvas, false);
-        Text("CountDown", "3", canvas, false);
-        Text("TimeEnd", "Time's up!", canvas, false);
-        Text("Winner", "", canvas, false);
-        Text("Set", "Set", canvas, true);
-        Text("CurrentSet", "1", canvas, true);
-        Text("Tiebreak", "Tiebreak", canvas, false);
+        Host.Set(Game, "scoreUIPlayer1", Text("ScorePlayer1", "0", canvas, false));
+        Host.Set(Game, "scoreUIPlayer2", Text("ScorePlayer2", "0", canvas, false));
+        TextMeshProUGUI numProj1 = Text("NumProjPlayer1", "3", canvas, false);
+        TextMeshProUGUI numProj2 = Text("NumProjPlayer2", "3", canvas, false);
+        Follow(numProj1.gameObject.AddComponent<UIProjFollowPaddle>(), Paddle1);
+        Follow(numProj2.gameObject.AddComponent<UIProjFollowPaddle>(), Paddle2);
+        Host.Set(Game, "numProjPlayer1", numProj1);
+        Host.Set(Game, "numProjPlayer2", numProj2);
+        TextMeshProUGUI timer = Text("Timer", "60", canvas, false);
+        Host.Set(Game, "timerText", timer);
+        Host.Set(Timer, "timerText", timer);
+        Host.Set(Timer, "timerCountDownText", Text("CountDown", "3", canvas, false));
+        Host.Set(Game, "timeEndText", Text("TimeEnd", "Time's up!", canvas, false));
+        Host.Set(Game, "winnerText", Text("Winner", "", canvas, false));
+        Host.Set(Game, "setText", Text("Set", "Set", canvas, true));
+        Host.Set(Game, "currentSetText", Text("CurrentSet", "1", canvas, true));
+        Host.Set(Game, "tiebreakText", Text("Tiebreak", "Tiebreak", canvas, false));
         UIPhrasePad phrase1 = Text("PhrasePlayer1", "", canvas, false).gameObject.AddComponent<UIPhrasePad>();
         UIPhrasePad phrase2 = Text("PhrasePlayer2", "", canvas, false).gameObject.AddComponent<UIPhrasePad>();
         Follow(phrase1, Paddle1);
         Follow(phrase2, Paddle2);
-        Paddle1.textpowerup = Text("PowerUpPlayer1", "", canvas, true);
-        Paddle2.textpowerup = Text("PowerUpPlayer2", "", canvas, true);
-
-        Host.Set(Game, "scoreUIPlayer1", Texts["ScorePlayer1"]);
-        Host.Set(Game, "scoreUIPlayer2", Texts["ScorePlayer2"]);
-        Host.Set(Game, "numProjPlayer1", Texts["NumProjPlayer1"]);
-        Host.Set(Game, "numProjPlayer2", Texts["NumProjPlayer2"]);
-        Host.Set(Game, "timerText", Texts["Timer"]);
-        Host.Set(Game, "timeEndText", Texts["TimeEnd"]);
-        Host.Set(Game, "winnerText", Texts["Winner"]);
-        Host.Set(Game, "setText", Texts["Set"]);
-        Host.Set(Game, "currentSetText", Texts["CurrentSet"]);
-        Host.Set(Game, "tiebreakText", Texts["Tiebreak"]);
-        Host.Set(Timer, "timerText", Texts["Timer"]);
-        Host.Set(Timer, "timerCountDownText", Texts["CountDown"]);
         Host.Set(Timer, "startPhraseP1", phrase1);
         Host.Set(Timer, "startPhraseP2", phrase2);
         Host.Set(Timer, "flashingColor", new Color(1, 0, 0));
+        Paddle1.textpowerup = Text("PowerUpPlayer1", "", canvas, true);
+        Paddle2.textpowerup = Text("PowerUpPlayer2", "", canvas, true);
     }
 
     private void Follow(MonoBehaviour ui, Paddle pad)

@@ -78,17 +78,10 @@ namespace UnityEngine
             Collider colliderB, Vector3 positionB, Quaternion rotationB, out Vector3 direction, out float distance)
         {
             Vector3 overlap = Overlap(positionA, colliderA.transform.localScale, positionB, colliderB.transform.localScale);
-            bool alongX = overlap.x < overlap.y;
-            distance = Math.Min(overlap.x, overlap.y);
-            float side = alongX ? positionA.x - positionB.x : positionA.y - positionB.y;
-            direction = (alongX ? Vector3.right : Vector3.up) * (side < 0 ? -1 : 1);
-            if (overlap.x > 0 && overlap.y > 0)
-            {
-                return true;
-            }
-            direction = Vector3.zero;
-            distance = 0;
-            return false;
+            bool overlaps = overlap.x > 0 && overlap.y > 0;
+            direction = overlaps ? Normal(positionA, positionB, overlap) : Vector3.zero;
+            distance = overlaps ? Math.Min(overlap.x, overlap.y) : 0;
+            return overlaps;
         }
 
         internal static void Reset()
@@ -101,6 +94,16 @@ namespace UnityEngine
         private static Vector3 Overlap(Vector3 a, Vector3 sizeA, Vector3 b, Vector3 sizeB) => new Vector3(
             (sizeA.x + sizeB.x) / 2 - Math.Abs(a.x - b.x),
             (sizeA.y + sizeB.y) / 2 - Math.Abs(a.y - b.y));
+
+        /// <summary>
+        /// The way out for the first box: along the axis of least overlap, away from the second.
+        /// </summary>
+        private static Vector3 Normal(Vector3 a, Vector3 b, Vector3 overlap)
+        {
+            bool alongX = overlap.x < overlap.y;
+            float side = alongX ? a.x - b.x : a.y - b.y;
+            return (alongX ? Vector3.right : Vector3.up) * (side < 0 ? -1 : 1);
+        }
 
         /// <summary>
         /// One fixed step: moves the bodies in sub-steps of at most 0.1 units, separates the boxes
@@ -168,9 +171,7 @@ namespace UnityEngine
             {
                 return;
             }
-            bool alongX = overlap.x < overlap.y;
-            float side = alongX ? a.transform.position.x - b.transform.position.x : a.transform.position.y - b.transform.position.y;
-            Vector3 normal = (alongX ? Vector3.right : Vector3.up) * (side < 0 ? -1 : 1);
+            Vector3 normal = Normal(a.transform.position, b.transform.position, overlap);
             float depth = Math.Max(0, Math.Min(overlap.x, overlap.y));
             float share = movesA && movesB ? 0.5f : 1f;
             if (movesA)
@@ -218,22 +219,19 @@ namespace UnityEngine
             Vector3 q = other.transform.position;
             Vector3 sp = receiver.transform.localScale / 2;
             Vector3 sq = other.transform.localScale / 2;
-            Vector3 overlap = Overlap(p, sp * 2, q, sq * 2);
-            bool alongX = overlap.x < overlap.y;
+            Vector3 normal = Normal(p, q, Overlap(p, sp * 2, q, sq * 2));
             ContactPoint[] contacts = new ContactPoint[2];
-            if (alongX)
+            if (normal.x != 0)
             {
-                float sign = p.x < q.x ? -1 : 1;
-                float face = q.x + sign * sq.x;
-                contacts[0] = new ContactPoint { point = new Vector3(face, Math.Max(p.y - sp.y, q.y - sq.y)), normal = Vector3.right * sign };
-                contacts[1] = new ContactPoint { point = new Vector3(face, Math.Min(p.y + sp.y, q.y + sq.y)), normal = Vector3.right * sign };
+                float face = q.x + normal.x * sq.x;
+                contacts[0] = new ContactPoint { point = new Vector3(face, Math.Max(p.y - sp.y, q.y - sq.y)), normal = normal };
+                contacts[1] = new ContactPoint { point = new Vector3(face, Math.Min(p.y + sp.y, q.y + sq.y)), normal = normal };
             }
             else
             {
-                float sign = p.y < q.y ? -1 : 1;
-                float face = q.y + sign * sq.y;
-                contacts[0] = new ContactPoint { point = new Vector3(Math.Max(p.x - sp.x, q.x - sq.x), face), normal = Vector3.up * sign };
-                contacts[1] = new ContactPoint { point = new Vector3(Math.Min(p.x + sp.x, q.x + sq.x), face), normal = Vector3.up * sign };
+                float face = q.y + normal.y * sq.y;
+                contacts[0] = new ContactPoint { point = new Vector3(Math.Max(p.x - sp.x, q.x - sq.x), face), normal = normal };
+                contacts[1] = new ContactPoint { point = new Vector3(Math.Min(p.x + sp.x, q.x + sq.x), face), normal = normal };
             }
             return new Collision { contacts = contacts, collider = other };
         }
