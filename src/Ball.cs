@@ -366,10 +366,9 @@ public class Ball : MonoBehaviour
                     Vector3 tan = new Vector3(1.0f, (float)Math.Tan(angle), 0f);
                     float currentSpeed = lastVel.magnitude;
                     Vector3 velocity = tan.normalized * currentSpeed;
-                    // This is an exact float comparison. Any other non-zero normal x takes the
-                    // else branch and sends the ball along negative x. velocity.y is positive here
-                    // because the angle is between 5 and 55.
-                    if (nm.x == 1f) // right side
+                    // A positive normal x sends the ball along positive x, a negative one along
+                    // negative x. velocity.y is positive here because the angle is between 5 and 55.
+                    if (nm.x > 0f) // right side
                         rb.velocity = new Vector3(velocity.x, up == true ? velocity.y : -Math.Abs(velocity.y), 0) * real_bouncy_strength;
                     else // left side
                         rb.velocity = new Vector3(-velocity.x, up == true ? velocity.y : -Math.Abs(velocity.y), 0) * real_bouncy_strength;
@@ -446,7 +445,7 @@ public class Ball : MonoBehaviour
                     bcollider.enabled = false;
                     // This steps 0.5 units per second back toward the field, then restores y
                     // reflected from lastVel.
-                    transform.position -= new Vector3(0.5f, 0, 0) * Time.deltaTime;
+                    transform.position += new Vector3(0.5f, 0, 0) * Time.deltaTime;
                     bcollider.enabled = true;
                     rb.velocity = new Vector3(lastVel.x, -lastVel.y, 0);
                 }
@@ -459,7 +458,7 @@ public class Ball : MonoBehaviour
                     {
                         //moves ball, disables and enables collider otherwise triggers an OnCollisionExit that drops the velocity
                         bcollider.enabled = false;
-                        transform.position += new Vector3(0.5f, 0, 0) * Time.deltaTime;
+                        transform.position -= new Vector3(0.5f, 0, 0) * Time.deltaTime;
                         bcollider.enabled = true;
                         rb.velocity = new Vector3(lastVel.x, -lastVel.y, 0);
                     }

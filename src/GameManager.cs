@@ -85,9 +85,8 @@ public class GameManager : MonoBehaviour
     private void Awake()
     {
         timeManager = GetComponent<TimeManager>();
-        // The cast truncates to whole seconds, so two starts within the same second give the same
-        // random sequence.
-        Random.InitState((int)Time.realtimeSinceStartup);
+        // Seeded from the clock, so each start draws another random sequence.
+        Random.InitState((int)System.DateTime.Now.Ticks);
     }
 
     private void StartRound()
@@ -361,7 +360,7 @@ public class GameManager : MonoBehaviour
         {
             if (gameRunning)
                 PauseGame();
-            else
+            else if (pauseMenuUI.activeSelf)
                 ResumeGame(); //needed case P keyboard
         }
         if (gameRunning)

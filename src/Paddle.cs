@@ -162,7 +162,7 @@ public class Paddle : MonoBehaviour
         iceMultiplier = 1f;
         octopusAdder = 0f;
         cheetahAdder = 1f;
-        invertCommand = 1;
+        InvertCommand(false);
         activePowerUp = false;
     }
 

@@ -239,15 +239,14 @@ public class PowerUpManager : MonoBehaviour
     //desactive a specific powerup
     public void DeactivatePowerUp(string totemName)
     {
-        // Player 1 is checked first. If both players hold the same power-up, one call clears only
-        // player 1 and a second call is needed for player 2.
+        // If both players hold the same power-up, one call clears both.
         if (dicPowerUpP1[totemName])
         {
             paddle1.ActivePowerUp = false;
             paddle1.textpowerup.text = "";
             dicPowerUpP1[totemName] = false;
         }
-        else if (dicPowerUpP2[totemName])
+        if (dicPowerUpP2[totemName])
         {
             paddle2.ActivePowerUp = false;
             paddle2.textpowerup.text = "";

@@ -55,7 +55,7 @@ public class Projectile : MonoBehaviour
     //reset the shoots
     public void ResetShoots()
     {
-        numShoot = 3;
+        numShoot = maxShoot;
     }
 
     public void Reloading(bool start)

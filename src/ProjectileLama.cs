@@ -24,11 +24,15 @@ public class ProjectileLama : MonoBehaviour
     //velocity before the last physics step, since a contact takes away the speed toward the wall
     private Vector3 lastVel;
 
+    //starting tilt, which a bounce on a field wall changes
+    private Quaternion startRotation;
+
     private void Awake()
     {
         body = GetComponent<Rigidbody>();
         pcollider = GetComponent<BoxCollider>();
         mesh = GetComponent<MeshRenderer>();
+        startRotation = transform.rotation;
 
         // Side is fixed once in Awake by the sign of the world x position.
         if (transform.position.x < 0)
@@ -133,6 +137,7 @@ public class ProjectileLama : MonoBehaviour
         pcollider.enabled = false;
         mesh.enabled = false;
         body.velocity = Vector3.zero;
+        transform.rotation = startRotation;
 
         // The orientation sign picks the start slot at local y 0.6, -0.6 or 0; the right side
         // swaps the sign.

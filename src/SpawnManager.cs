@@ -244,8 +244,9 @@ public class SpawnManager : MonoBehaviour
             t.Disable();
         }
 
-        // Restores the same counters and offset that Awake sets.
+        // Restores the same counters and offset that Awake sets, and the spawn clock that Start sets.
         firstSpawn = false;
+        startTime = Time.time;
         ShuffleIndexArray();
         passedIndexes = maxTotemRound;
         currentActiveTotem = maxTotemRound;

@@ -108,5 +108,15 @@ public class DartAndTotemTests : Play
         Assert.Contains("Winner: ", string.Join("\n", Printed()));
         Assert.False(scene.Paddle1.ActivePowerUp);
         Assert.Equal("", scene.Paddle1.textpowerup.text);
+
+        for (int i = 0; i < 600 && !scene.Ball.gameObject.activeSelf; i++)
+        {
+            Host.Frame();
+        }
+        Park();
+        Do("wait 0.5");
+        Assert.Empty(Out());
+        Do("wait 1.5");
+        Assert.Equal(4, Out().Length);
     }
 }

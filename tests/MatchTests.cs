@@ -28,6 +28,15 @@ public class MatchTests : Play
     }
 
     [Fact]
+    public void EachStartDrawsAnotherRandomSequence()
+    {
+        Scene.Build();
+        float first = UnityEngine.Random.value;
+        Scene.Build();
+        Assert.NotEqual(first, UnityEngine.Random.value);
+    }
+
+    [Fact]
     public void KeysMoveEachPaddleUntilTheFieldsEdge()
     {
         StartMatch();
@@ -151,6 +160,8 @@ public class MatchTests : Play
     [Fact]
     public void PauseStopsTimeAndMusicAndResumesAfterARealTimeCountDown()
     {
+        Do("press P", "wait 0.5");
+        Assert.DoesNotContain("sound: BkgSets", Printed());
         StartMatch();
         Do("wait 2", "press Escape");
         Vector3 ball = scene.Ball.transform.position;

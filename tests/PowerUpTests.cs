@@ -107,6 +107,14 @@ public class PowerUpTests : Play
         Assert.EndsWith("#00CC00", Seen("Paddle2"));
         Do("wait 10.2");
         Assert.InRange(scene.Paddle1.transform.position.x, -8.6f, -8.5f);
+
+        Take("whale", scene.Paddle1);
+        Take("whale", scene.Paddle2);
+        Park();
+        Do("press P", "click Restart", "wait 3.2");
+        Take("deer", scene.Paddle1);
+        Park();
+        Assert.Contains("size (0.3, 1.3)", Seen("Paddle2"));
     }
 
     [Fact]
@@ -189,5 +197,8 @@ public class PowerUpTests : Play
         lines = Printed();
         Assert.Contains("ScorePlayer2: 0", lines);
         Assert.DoesNotContain(lines, l => l.StartsWith("warning"));
+        Do("wait 2");
+        Take("lama", scene.Paddle1);
+        Assert.True(lamas[0].velocity.y > 0);
     }
 }
