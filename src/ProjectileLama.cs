@@ -71,7 +71,10 @@ public class ProjectileLama : MonoBehaviour
         }      
     }
 
-    private void FixedUpdate() => lastVel = body.velocity;
+    private void FixedUpdate()
+    {
+        lastVel = body.velocity;
+    }
 
     private void OnTriggerEnter(Collider other)
     {
