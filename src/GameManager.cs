@@ -159,7 +159,7 @@ public class GameManager : MonoBehaviour
             }
 
             //start new set logic
-            timeManager.BreakTime(3);
+            timeManager.BreakTime();
         }
     }
 
