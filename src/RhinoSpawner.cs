@@ -15,7 +15,7 @@ public class RhinoSpawner : MonoBehaviour
     public void SpawnWall(bool playerLeft)
     {
         // worldPositionStays is true, and the position below is set in world space, with z 0.
-        rhinoWall = (GameObject)Instantiate(rhinoPrefab, this.gameObject.transform, true);
+        rhinoWall = Instantiate(rhinoPrefab, this.gameObject.transform, true);
      
         if(playerLeft)
         {            
