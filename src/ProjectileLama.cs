@@ -96,11 +96,11 @@ public class ProjectileLama : MonoBehaviour
             // Only the sign of the rotation quaternion's z component is used, not the actual tilt.
             if (transform.rotation.z > 0)
             {
-                angle = 0.17453292519943295 * 1;
+                angle = 10 * Math.PI / 180;
             }
             else if (transform.rotation.z < 0)
             {
-                angle = 0.17453292519943295 * -1;
+                angle = -10 * Math.PI / 180;
             }
             else
             {
@@ -118,11 +118,11 @@ public class ProjectileLama : MonoBehaviour
             // The right side uses the opposite sign of z, mirroring the left.
             if (transform.rotation.z < 0)
             {
-                angle = 0.17453292519943295 * 1;
+                angle = 10 * Math.PI / 180;
             }
             else if (transform.rotation.z > 0)
             {
-                angle = 0.17453292519943295 * -1;
+                angle = -10 * Math.PI / 180;
             }
             else
             {
