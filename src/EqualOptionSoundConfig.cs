@@ -6,9 +6,9 @@ using UnityEngine;
 public class EqualOptionSoundConfig : MonoBehaviour
 {
     /// <summary>
-    /// Same RGB as the literal in SoundONOFF.OnPointerClick; change both together.
+    /// Colour of the option that is not chosen, here and in SoundONOFF.OnPointerClick.
     /// </summary>
-    private readonly Color disableColor = new Color(229 / 255f, 114 / 255f, 37 / 255f);
+    public readonly Color disableColor = new Color(229 / 255f, 114 / 255f, 37 / 255f);
     [SerializeField] private TMPro.TextMeshProUGUI soundONStartMenu;
     [SerializeField] private TMPro.TextMeshProUGUI soundOFFStartMenu;
 

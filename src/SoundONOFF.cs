@@ -29,8 +29,7 @@ public class SoundONOFF : MonoBehaviour, IPointerClickHandler
     {
         soundOp.color = Color.black;
 
-        // Same RGB as EqualOptionSoundConfig.disableColor; keep both in sync.
-        soundOpOther.color = new Color(229 / 255f, 114 / 255f, 37 / 255f);
+        soundOpOther.color = conf.disableColor;
         // The state comes from this GameObject's name. Contains is case-sensitive, so only names
         // with an upper-case "ON" select ON.
         conf.ChangeAllButtons(name.Contains("ON") ? "ON" : "OFF");
