@@ -44,7 +44,7 @@ public class Paddle : MonoBehaviour
 
     //Paddle
     MeshRenderer mesh;
-    Renderer myColor;
+    Renderer myRenderer;
     bool inputEnable;
     bool playerLeft;
     Vector3 originalSize;
@@ -83,7 +83,7 @@ public class Paddle : MonoBehaviour
     private void Awake()
     {
         mesh = GetComponent<MeshRenderer>();
-        myColor = GetComponent<Renderer>();
+        myRenderer = GetComponent<Renderer>();
         originalSize = transform.localScale;
         originalPosition = transform.position;
         if (gameObject.CompareTag("Player1")) { playerLeft = true; }
@@ -192,29 +192,29 @@ public class Paddle : MonoBehaviour
         
         //set the color close to the powerup active
         if (iceMultiplier != 1f)
-            myColor.material.color = wolfColor;
+            myRenderer.material.color = wolfColor;
 
         else if (octopusAdder != 0f)
-            myColor.material.color = octopusColor;
+            myRenderer.material.color = octopusColor;
 
         else if (cheetahAdder != 1f)
-            myColor.material.color = cheetahColor;
+            myRenderer.material.color = cheetahColor;
 
         else if (whale)
-            myColor.material.color = whaleColor;
+            myRenderer.material.color = whaleColor;
 
         else if (deer)
-            myColor.material.color = deerColor;
+            myRenderer.material.color = deerColor;
 
         else if (frog)
-            myColor.material.color = frogColor;
+            myRenderer.material.color = frogColor;
 
         else if (shrimp)
-            myColor.material.color = shrimpColor;
+            myRenderer.material.color = shrimpColor;
 
         else
             //reset
-            myColor.material.color = Color.white;
+            myRenderer.material.color = Color.white;
 
         // Octopus drift is applied even while input is disabled.
         transform.position += OctopusAdder * Time.deltaTime * Vector3.up;

@@ -532,16 +532,16 @@ public class PowerUpManager : MonoBehaviour
     {
         SetPowerUpToPlayer("octopus");
 
-        //give a random direction to ball (only vertically for now)
-        int efecttobal = UnityEngine.Random.value < 0.5 ? -1 : 1;
+        //give a random vertical direction to the drift of the other paddle
+        int direction = UnityEngine.Random.value < 0.5 ? -1 : 1;
         
         if (ball.PaddleLeft)
         {
-            paddle2.OctopusAdder = octopusForce * efecttobal;
+            paddle2.OctopusAdder = octopusForce * direction;
         }
         else
         {
-            paddle1.OctopusAdder = octopusForce * efecttobal;
+            paddle1.OctopusAdder = octopusForce * direction;
         }
 
         StartCoroutine(WaitToDisablePowerUpOctopus());

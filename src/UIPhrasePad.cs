@@ -10,12 +10,12 @@ public class UIPhrasePad : MonoBehaviour
 
     [SerializeField] private Camera cam;
 
-    private RectTransform numProjUI;
+    private RectTransform phraseUI;
     private TextMeshProUGUI textMeshPro;
 
     private void Awake()
     {
-        numProjUI = GetComponent<RectTransform>();
+        phraseUI = GetComponent<RectTransform>();
         textMeshPro = GetComponent<TextMeshProUGUI>();
     }
 
@@ -37,6 +37,6 @@ public class UIPhrasePad : MonoBehaviour
 
         // Screen pixels match RectTransform.position only on a canvas whose units are screen
         // pixels, such as Screen Space - Overlay.
-        numProjUI.position = pos;
+        phraseUI.position = pos;
     }
 }
