@@ -168,8 +168,9 @@ public class PowerUpManager : MonoBehaviour
         DisablePowerUpRhino();
         DisablePowerUpFrog();
         DisablePowerUpCrab();
-        // Deer must be disabled before whale. By then the deer flags are cleared, so whale's
-        // disable resets paddle sizes instead of shrinking them again.
+        // Whale is disabled before deer. Where one player holds whale and the other deer, whale's
+        // disable shrinks the whale's paddle, and deer's disable, finding the whale flag cleared,
+        // resets it.
         DisablePowerUpWhale();
         DisablePowerUpDeer();
         DisablePowerUpCheetah();

@@ -49,7 +49,7 @@ public class Projectile : MonoBehaviour
     private BoxCollider pcollider;
     private MeshRenderer mesh;
 
-    //totem that the dart is linked
+    //paddle that the dart is linked
     private Paddle paddleBody;
 
     //reset the shoots
